@@ -1,0 +1,72 @@
+using System;
+using GARTENIA.Interop.Licence;
+namespace GARTENIA.Interop.Wrapper.GarbageHandler
+{
+	public class InvalidEventArgs: EventArgs
+	{
+		private InvalidInfo					m_invalidInfo = InvalidInfo.Released;
+
+		internal InvalidEventArgs( InvalidInfo invalidInfo )
+		{
+			m_invalidInfo = invalidInfo;
+		}
+
+		public InvalidInfo					Info { get{ return m_invalidInfo; } }
+	}
+
+	public enum	GarbageType					{ Standard, Client }
+	public enum	InvalidInfo					{ TimeEllapsed, ConnectionLost, Released, Kicked }
+
+	public class Garbage
+	{
+		public delegate void				InvalidEventHandler( object sender, InvalidEventArgs e );
+		public event InvalidEventHandler	Invalid;
+
+		protected virtual void				OnInvalid( InvalidEventArgs e ) { if( Invalid != null ) Invalid( this, e ); }
+
+		private void OnInvalidCallback( tagLicenceEventInfos licenceEventInfos ) 
+		{
+			InvalidInfo	invalidInfo = InvalidInfo.Released;
+			switch( licenceEventInfos ) 
+			{
+				case( tagLicenceEventInfos.licenceEventInfosConnectionLost ):	invalidInfo = InvalidInfo.ConnectionLost;	break;
+				case( tagLicenceEventInfos.licenceEventInfosKicked ):			invalidInfo = InvalidInfo.Kicked;			break;
+				case( tagLicenceEventInfos.licenceEventInfosTimeEllapsed ):		invalidInfo = InvalidInfo.TimeEllapsed;		break;
+				default:														invalidInfo = InvalidInfo.Released;			break;
+			}
+			InvalidEventArgs		invalidEventArgs = new InvalidEventArgs( invalidInfo );
+			OnInvalid( invalidEventArgs );
+		}
+
+		private GARTENIALicence					m_oLicence;
+
+		public GarbageType					Type { get{ return m_oLicence.LicenceType; } }
+		public int							Modul { get{ return m_oLicence.ModuleNumber; } }
+
+		public string						ServerName 
+		{ 
+			get
+			{
+				string						sServerName = String.Copy( String.Empty );
+				string						sServerInfo = String.Copy( String.Empty );
+
+				m_oLicence.GetLicenceServerInformation( ref sServerName, ref sServerInfo );
+
+				return sServerName;
+			} 
+		}
+
+		public string						ServerIP 
+		{ 
+			get
+			{
+				string						sServerName = String.Copy( String.Empty );
+				string						sServerInfo = String.Copy( String.Empty );
+
+				m_oLicence.GetLicenceServerInformation( ref sServerName, ref sServerInfo );
+
+				return sServerInfo;
+			} 
+		}
+	}
+}
