@@ -40,7 +40,13 @@ namespace GARTENIA.Interop.Wrapper.GarbageHandler
 
 		private GARTENIALicence					m_oLicence;
 
-		public GarbageType					Type { get{ return m_oLicence.LicenceType; } }
+		internal Garbage( GARTENIALicence oLicence )
+		{
+			m_oLicence = oLicence;
+			m_oLicence.LicenceEvent += new LicenceEventHandler( OnInvalidCallback );
+		}
+
+		public GarbageType					Type { get{ return (GarbageType)m_oLicence.LicenceType; } }
 		public int							Modul { get{ return m_oLicence.ModuleNumber; } }
 
 		public string						ServerName 
