@@ -53,8 +53,8 @@ namespace GARTENIA.Interop.Wrapper.GarbageHandler
 		{ 
 			get
 			{
-				string						sServerName = String.Copy( String.Empty );
-				string						sServerInfo = String.Copy( String.Empty );
+				string						sServerName = String.Empty;
+				string						sServerInfo = String.Empty;
 
 				m_oLicence.GetLicenceServerInformation( ref sServerName, ref sServerInfo );
 
@@ -66,8 +66,8 @@ namespace GARTENIA.Interop.Wrapper.GarbageHandler
 		{ 
 			get
 			{
-				string						sServerName = String.Copy( String.Empty );
-				string						sServerInfo = String.Copy( String.Empty );
+				string						sServerName = String.Empty;
+				string						sServerInfo = String.Empty;
 
 				m_oLicence.GetLicenceServerInformation( ref sServerName, ref sServerInfo );
 
