@@ -34,8 +34,7 @@ namespace GARTENIA.Interop.Wrapper.GarbageHandler
 				case( tagLicenceEventInfos.licenceEventInfosTimeEllapsed ):		invalidInfo = InvalidInfo.TimeEllapsed;		break;
 				default:														invalidInfo = InvalidInfo.Released;			break;
 			}
-			InvalidEventArgs		invalidEventArgs = new InvalidEventArgs( invalidInfo );
-			OnInvalid( invalidEventArgs );
+			OnInvalid( new InvalidEventArgs( invalidInfo ) );
 		}
 
 		private GARTENIALicence					m_oLicence;
